@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Scr_Type {
+    public enum heroType
+    {
+        none, block , gun 
+    };
+
+}
