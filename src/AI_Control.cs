@@ -131,11 +131,10 @@ public class AI_Control : Photon.MonoBehaviour
         if (photonView.isMine)
         {
             sensor.Pulse();
-            // The tag check uses the nearest "Player", but the target taken is the nearest object
-            // of any tag.
+            // Locks the nearest "Player", not a nearer box or hero.
             if (sensor.GetNearestByTag("Player") != null)
             {
-                lock_tranform = sensor.GetNearest().transform;
+                lock_tranform = sensor.GetNearestByTag("Player").transform;
             }
             else
             {

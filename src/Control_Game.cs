@@ -153,6 +153,7 @@ public class Control_Game : MonoBehaviour {
                 ui_dice1.GetComponent<UIImageDice>().point = dice1;
                 ui_dice2.GetComponent<UIImageDice>().point = dice2;
                 ui_dice3.GetComponent<UIImageDice>().point = dice3;
+                dice_sun = dice1 + dice2 + dice3;
                 time_dice_edit =3;
                 slider_time_dice.maxValue = time_dice_edit;
                 panel_ShowDice.active = true;

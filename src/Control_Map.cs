@@ -24,6 +24,7 @@ public class Control_Map : Photon.MonoBehaviour
         }
 
         StartCoroutine("CrePlayer");
+        newGame();
     }
 
     IEnumerator CreBox()

@@ -149,7 +149,7 @@ public class Player_Control : Photon.MonoBehaviour
             float xf = Mathf.Sin(Mathf.Deg2Rad * angle) * (1 + lev * 3);
             float yf = Mathf.Cos(Mathf.Deg2Rad * angle) * (1 + lev * 3);
             vector3_Cicle[m] = new Vector3(xf, yf, 0);
-            angle += 360 / (4 * lev);
+            angle += 360f / (4 * lev);
             i++;
         }
     }
