@@ -33,11 +33,9 @@ public class Room { public string name; public int MaxPlayers; }
 
 public class PhotonPlayer
 {
-    public readonly int ID;
     public string NickName = string.Empty;
     int score;
 
-    public PhotonPlayer(int id) { ID = id; }
     public bool IsLocal => this == PhotonNetwork.player;
     public bool IsMasterClient => this == PhotonNetwork.masterClient;
     public int GetScore() => score;
@@ -91,7 +89,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 public static class PhotonNetwork
 {
     static bool inLobbyServer;
-    static int lastViewID, lastPlayerID = 1;
+    static int lastViewID;
     static readonly List<PhotonPlayer> remotes = new List<PhotonPlayer>();
     internal static readonly List<PhotonView> views = new List<PhotonView>();
 
@@ -99,7 +97,7 @@ public static class PhotonNetwork
     public static bool isMessageQueueRunning = true;
     public static bool automaticallySyncScene;
     public static float BackgroundTimeout;
-    public static PhotonPlayer player = new PhotonPlayer(1);
+    public static PhotonPlayer player = new PhotonPlayer();
     public static PhotonPlayer masterClient = player;
     public static Room room { get; private set; }
 
@@ -201,7 +199,7 @@ public static class PhotonNetwork
 
     public static PhotonPlayer JoinRemotePlayer(string nickName)
     {
-        PhotonPlayer joined = new PhotonPlayer(++lastPlayerID) { NickName = nickName };
+        PhotonPlayer joined = new PhotonPlayer { NickName = nickName };
         remotes.Add(joined);
         return joined;
     }

@@ -150,7 +150,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public Transform transform;
     }
 
     public static class Physics
@@ -184,7 +183,7 @@ namespace UnityEngine
                 if (t >= 0 && t < best)
                 {
                     best = t;
-                    hit = new RaycastHit { point = o + d * t, transform = box.transform };
+                    hit = new RaycastHit { point = o + d * t };
                 }
             }
             return best < float.MaxValue;
