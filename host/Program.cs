@@ -126,8 +126,15 @@ public static class Game
     static string Inspect(GameObject obj)
     {
         StringBuilder text = new StringBuilder(obj.name + " at " + obj.transform.position);
-        for (int i = 0; i < obj.transform.childCount; i++)
-            text.Append("\n  child " + obj.transform.GetChild(i).gameObject.name + " at " + obj.transform.GetChild(i).position);
+        void Children(Transform parent, string indent)
+        {
+            for (int i = 0; i < parent.childCount; i++)
+            {
+                text.Append("\n" + indent + "child " + parent.GetChild(i).gameObject.name + " at " + parent.GetChild(i).position);
+                Children(parent.GetChild(i), indent + "  ");
+            }
+        }
+        Children(obj.transform, "  ");
         foreach (MonoBehaviour behaviour in obj.GetComponents<MonoBehaviour>())
             foreach (FieldInfo field in behaviour.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.DeclaringType.IsSubclassOf(typeof(MonoBehaviour))))
                 text.Append("\n  " + behaviour.GetType().Name + "." + field.Name + " = " + Describe(field.GetValue(behaviour)));
