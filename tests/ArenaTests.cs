@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -106,11 +107,16 @@ public class ArenaTests : Play
         Do("key Alpha1");
         Do("hold mousey 300");
         Do("hold mousex 800");
+        Do("wait 1");
         Do("hold Fire1 1");
-        Do("wait 2");
+        HashSet<ScrAmm> shots = new HashSet<ScrAmm>();
+        for (int frame = 0; frame < 60; frame++)
+        {
+            Do("wait 0.03");
+            shots.UnionWith(Object.FindObjectsOfType<ScrAmm>().Where(a => a.player_ref == player.gameObject));
+        }
 
-        ScrAmm[] shots = Object.FindObjectsOfType<ScrAmm>().Where(a => a.player_ref == player.gameObject).ToArray();
-        Assert.NotEmpty(shots);
+        Assert.True(shots.Count >= 2);
         Assert.All(shots, shot => Assert.True(shot.GetComponent<Rigidbody2D>().velocity.x > 35));
     }
 
@@ -181,11 +187,12 @@ public class ArenaTests : Play
         Transform hero = player.hero.GetChild(0);
         Assert.Equal("x", hero.tag);
 
+        int boxes = player.player_box, score = player.player_score;
         GameObject box = (GameObject)Object.Instantiate(Resources.Load("Box"), hero.position, Quaternion.identity);
         Do("wait 0.1");
 
         Assert.True(box == null);
-        Assert.Equal(1000 - 10 + 10, player.player_box);
-        Assert.Equal(1, player.player_score);
+        Assert.Equal(boxes + 10, player.player_box);
+        Assert.Equal(score + 1, player.player_score);
     }
 }

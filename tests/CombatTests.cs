@@ -7,7 +7,7 @@ public class CombatTests : Play
     [Fact]
     public void AIComeUpToTheLimitSummonFromTheirBoxesAndLockTheNearestPlayer()
     {
-        Player_Control player = Arena();
+        Player_Control player = Arena(withAI: true);
         player.player_hp = 100000;
         AI_Control ai = Object.FindObjectsOfType<AI_Control>().First();
         int boxes = ai.player_box;
@@ -89,7 +89,8 @@ public class CombatTests : Play
     [Fact]
     public void TheBoardListsPlayersAndAIByScoreWithMasterAndLocalMarks()
     {
-        Player_Control player = Arena();
+        Player_Control player = Arena(withAI: true);
+        player.player_hp = 100000;
         player.player_score = 5000;
         Do("join Bob");
         PhotonNetwork.otherPlayers[0].SetScore(7000);

@@ -10,11 +10,12 @@ public abstract class Play
 
     protected static string Do(string line) => Game.Run(line);
 
-    /// <summary>Lobby, then Play: the offline arena with the local player.</summary>
-    protected static Player_Control Arena()
+    /// <summary>Lobby, then Play: the offline arena with the local player; AI come only when asked for.</summary>
+    protected static Player_Control Arena(bool withAI = false)
     {
         Do("load room_name");
         Do("click Play");
+        if (!withAI) Game.Find<Control_Map>("Map").maxAI_Offline = 0;
         Do("wait 0.1");
         return UI_Hero.In.player;
     }
