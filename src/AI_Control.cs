@@ -320,9 +320,10 @@ public class AI_Control : Photon.MonoBehaviour
                 if (player_hp <= 0)
                 {
                     // The shooter's owner gets the kill reward of 50 boxes and 50 score through
-                    // AddScore.
-                    collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().RPC("AddScore", 
-                        collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().owner);
+                    // AddScore, while it is still there.
+                    if (collision.GetComponent<ScrAmm>().player_ref != null)
+                        collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().RPC("AddScore", 
+                            collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().owner);
                     // Heroes are destroyed before their leader so none are left without a parent.
                     for (int i = 0; i < hero.childCount; i++)
                     {
@@ -337,7 +338,8 @@ public class AI_Control : Photon.MonoBehaviour
             {
                 // A non-owner that was hit hands ownership to the shooter's owner, who can then
                 // run the kill logic.
-                photonView.TransferOwnership(collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().owner);
+                if (collision.GetComponent<ScrAmm>().player_ref != null)
+                    photonView.TransferOwnership(collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().owner);
             }
         }
 

@@ -95,7 +95,7 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
 	{
 		// Master client duties are handed to the next player before pausing, so rooms with other
 		// players keep running; alone, nothing changes.
-		if (PhotonNetwork.otherPlayers.Length > 0)
+		if (PhotonNetwork.isMasterClient && PhotonNetwork.otherPlayers.Length > 0)
 		{
 			PhotonNetwork.SetMasterClient(PhotonNetwork.player.GetNext());
 		}

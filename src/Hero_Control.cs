@@ -124,7 +124,7 @@ public class Hero_Control : Photon.MonoBehaviour
 
         if (!ai)
         {
-            if (gun != null)
+            if (gun != null && player != null)
             {
                 gun.transform.rotation = Quaternion.Lerp(gun.transform.rotation, Quaternion.Euler(new Vector3(0, 0, player.GetComponent<Player_Control>().angel_move)), 7 * Time.deltaTime);
             }
@@ -148,7 +148,7 @@ public class Hero_Control : Photon.MonoBehaviour
         }
         else
         {
-            if (gun != null)
+            if (gun != null && player != null)
             {
                 gun.transform.rotation = Quaternion.Lerp(gun.transform.rotation, Quaternion.Euler(new Vector3(0, 0, player.GetComponent<AI_Control>().angel_move)), 7 * Time.deltaTime);
             }

@@ -268,7 +268,8 @@ public class Player_Control : Photon.MonoBehaviour
                 if (player_hp <= 0)
                 {
                     //เพิ่มคะแนนผู้เอาชนะ
-                    collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().RPC("AddScore", collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().owner);
+                    if (collision.GetComponent<ScrAmm>().player_ref != null)
+                        collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().RPC("AddScore", collision.GetComponent<ScrAmm>().player_ref.GetComponent<PhotonView>().owner);
                     PhotonNetwork.DestroyPlayerObjects(photonView.owner);
                     PhotonNetwork.Destroy(gameObject);
                     UI_Hero.In.panel_end.gameObject.active = true;

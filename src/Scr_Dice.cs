@@ -61,7 +61,7 @@ public class Scr_Dice : MonoBehaviour {
     {
         rb.velocity = (Vector3.up * 100 + Vector3.right * Random.RandomRange(-180, 180));
         rb.rotation = Quaternion.Euler(Vector3.right * Random.RandomRange(-360, 360));
-        rb.rotation = Quaternion.Euler(Vector3.up * Random.RandomRange(-360, 360));
+        rb.rotation *= Quaternion.Euler(Vector3.up * Random.RandomRange(-360, 360));
     }
 	// Update is called once per frame
 	void Update () {

@@ -109,15 +109,16 @@ public class ArenaTests : Play
         Do("hold mousex 800");
         Do("wait 1");
         Do("hold Fire1 1");
-        HashSet<ScrAmm> shots = new HashSet<ScrAmm>();
+        Dictionary<ScrAmm, float> shots = new Dictionary<ScrAmm, float>();
         for (int frame = 0; frame < 60; frame++)
         {
             Do("wait 0.03");
-            shots.UnionWith(Object.FindObjectsOfType<ScrAmm>().Where(a => a.player_ref == player.gameObject));
+            foreach (ScrAmm shot in Object.FindObjectsOfType<ScrAmm>().Where(a => a.player_ref == player.gameObject))
+                shots.TryAdd(shot, shot.GetComponent<Rigidbody2D>().velocity.x);
         }
 
         Assert.True(shots.Count >= 2);
-        Assert.All(shots, shot => Assert.True(shot.GetComponent<Rigidbody2D>().velocity.x > 35));
+        Assert.All(shots.Values, speed => Assert.True(speed > 35));
     }
 
     [Fact]

@@ -28,8 +28,10 @@ public class CombatTests : Play
         Assert.Equal(6, most);
     }
 
-    [Fact]
-    public void AKilledAIRewardsTheShootersOwnerAndTakesItsHeroes()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AKilledAIRewardsTheShootersOwnerAndTakesItsHeroes(bool shooterGone)
     {
         Player_Control player = Arena();
         AI_Control ai = Bot(new Vector3(300, 300, 0));
@@ -42,12 +44,12 @@ public class CombatTests : Play
         Do("wait 0.1");
         Assert.Equal(5, ai.player_hp);
 
-        Fire(player.gameObject, ai.transform.position, 0);
+        Fire(shooterGone ? Gone() : player.gameObject, ai.transform.position, 0);
         Do("wait 0.1");
         Assert.True(ai == null);
         Assert.All(heroes, hero => Assert.True(hero == null));
-        Assert.Equal(1000 + 10, player.player_box);
-        Assert.Equal(10, player.player_score);
+        Assert.Equal(shooterGone ? 1000 : 1000 + 10, player.player_box);
+        Assert.Equal(shooterGone ? 0 : 10, player.player_score);
     }
 
     [Fact]
@@ -65,8 +67,10 @@ public class CombatTests : Play
         Assert.Equal(20, hero.hero_hp);
     }
 
-    [Fact]
-    public void AKilledPlayerSeesTheEndPanelRewardsTheAIAndLeavesAfter45Seconds()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AKilledPlayerSeesTheEndPanelRewardsTheAIAndLeavesAfter45Seconds(bool shooterGone)
     {
         Player_Control player = Arena();
         AI_Control ai = Bot(new Vector3(300, 300, 0));
@@ -74,12 +78,12 @@ public class CombatTests : Play
         int score = ai.player_score;
         player.player_hp = 10;
 
-        Fire(ai.gameObject, player.transform.position, 0);
+        Fire(shooterGone ? Gone() : ai.gameObject, player.transform.position, 0);
         Do("wait 0.1");
 
         Assert.True(player == null);
         Assert.True(UI_Hero.In.panel_end.activeSelf);
-        Assert.Equal(score + 50, ai.player_score);
+        Assert.Equal(shooterGone ? score : score + 50, ai.player_score);
         Do("wait 44");
         Assert.True(Connect_Lobby.In == null);
         Do("wait 1.5");

@@ -95,6 +95,11 @@ public class OtherTests : Play
         Assert.Equal((15 + read.Sum()) % 16, game.Num_Home);
         Assert.InRange(Vector3.Distance(Map_Control.In.home[game.Num_Home].transform.position, game.player.transform.position), 0, 0.1f);
         Assert.Empty(Tagged("Dice"));
+
+        // A shake tilts the die sideways as well as turning it.
+        Scr_Dice die = ((GameObject)Object.Instantiate(Resources.Load("Dice"), Vector3.zero, Quaternion.identity)).GetComponent<Scr_Dice>();
+        Do("wait 0.05");
+        Assert.Contains(Enumerable.Range(0, 3), shake => { die.Shack(); return Vector3.Dot(die.transform.up, Vector3.up) < 0.99f; });
     }
 
     [Theory]

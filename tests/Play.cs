@@ -28,6 +28,15 @@ public abstract class Play
         return bullet.GetComponent<ScrAmm>();
     }
 
+    /// <summary>A shooter that has left: destroyed, a frame gone by.</summary>
+    protected static GameObject Gone()
+    {
+        GameObject shooter = new GameObject("Gone");
+        Object.Destroy(shooter);
+        Do("wait 0.05");
+        return shooter;
+    }
+
     protected static AI_Control Bot(Vector3 at) =>
         PhotonNetwork.InstantiateSceneObject("AI001", at, Quaternion.identity, 0, new object[] { "Bot" }).GetComponent<AI_Control>();
 

@@ -68,7 +68,9 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        /// <summary>As in the engine, asking a destroyed object for a component throws.</summary>
+        public T GetComponent<T>() => !destroyed ? components.OfType<T>().FirstOrDefault()
+            : throw new MissingReferenceException("The GameObject " + name + " has been destroyed.");
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>()
@@ -89,6 +91,11 @@ namespace UnityEngine
             live.Where(g => !g.destroyed && g.tag == tag && g.activeInHierarchy).ToArray();
 
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class Component : Object
