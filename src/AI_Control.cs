@@ -50,7 +50,7 @@ public class AI_Control : Photon.MonoBehaviour
         step_random = Random.RandomRange(0, ranHero.Length + 3);
 
         vector3_Cicle = new Vector3[50];
-        setCicle();
+        setCircle();
         InvokeRepeating("lockMove", 3, 10);
         InvokeRepeating("lockPlayer", 3, 2);
         InvokeRepeating("CreHero", 1, Random.RandomRange(0.3f, 1f));
@@ -152,17 +152,17 @@ public class AI_Control : Photon.MonoBehaviour
             }
             else
             {
-                GameObject[] PlayerMin = GameObject.FindGameObjectsWithTag("Player");
+                GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
                 // Starting distance of 10000 means only players nearer than that can be chosen;
                 // with none, the last move target is kept.
-                float dfi = 10000;
-                for (int tp = 0; tp < PlayerMin.Length; tp++)
+                float nearest = 10000;
+                for (int i = 0; i < players.Length; i++)
                 {
-                    if (gameObject != PlayerMin[tp] &&
-                        Vector2.Distance(transform.position, PlayerMin[tp].transform.position) < dfi)
+                    if (gameObject != players[i] &&
+                        Vector2.Distance(transform.position, players[i].transform.position) < nearest)
                     {
-                        dfi = Vector2.Distance(transform.position, PlayerMin[tp].transform.position);
-                        move_tranform = PlayerMin[tp].transform.position + new Vector3(Random.Range(-5, 5),
+                        nearest = Vector2.Distance(transform.position, players[i].transform.position);
+                        move_tranform = players[i].transform.position + new Vector3(Random.Range(-5, 5),
                             Random.Range(-5, 5), 0);
                     }
                 }
@@ -269,7 +269,7 @@ public class AI_Control : Photon.MonoBehaviour
     /// turned 45 degrees. Ring 1 has 4 slots at radius 4, 90 degrees apart; ring 2 has 8 at radius
     /// 7.
     /// </summary>
-    void setCicle()
+    void setCircle()
     {
         float ang = 0;
         int round = 1;
@@ -288,13 +288,13 @@ public class AI_Control : Photon.MonoBehaviour
                 }
             }
 
-            float angSinX;
-            float angCous;
+            float x;
+            float y;
 
-            angSinX = Mathf.Sin((Mathf.Deg2Rad * ang)) * (1 + round * 3);
-            angCous = Mathf.Cos((Mathf.Deg2Rad * ang)) * (1 + round * 3);
+            x = Mathf.Sin((Mathf.Deg2Rad * ang)) * (1 + round * 3);
+            y = Mathf.Cos((Mathf.Deg2Rad * ang)) * (1 + round * 3);
 
-            vector3_Cicle[i] = new Vector3(angSinX, angCous, 0);
+            vector3_Cicle[i] = new Vector3(x, y, 0);
             ang += 360f / (4 * round);
             no++;
         }

@@ -15,7 +15,7 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
         get { return instance; }
     }
 
-	private void exitgmae()
+	private void exitGame()
 	{
 		PhotonNetwork.Disconnect();
 	}
@@ -112,14 +112,14 @@ public class ConnectAndJoinRandom : Photon.MonoBehaviour
 			if (CombuManager.localUser.state.ToString() == "Playing")
 			{
 				CombuManager.localUser.appCustomData["gold"] = PlayerPrefs.GetInt("gold");
-				CombuManager.localUser.Update((success2, error2) => {
-					if (success2)
+				CombuManager.localUser.Update((success, error) => {
+					if (success)
 					{
 						Debug.Log("Saved");
 					}
 					else
 					{
-						Debug.Log("Failed: " + error2);
+						Debug.Log("Failed: " + error);
 					}
 				});
 			}

@@ -98,15 +98,15 @@ public class Connect_Lobby : Photon.MonoBehaviour
                 }
 
             
-                CombuManager.localUser.Update(delegate (bool success2, string error2)
+                CombuManager.localUser.Update(delegate (bool success, string error)
                 {
-                    if (success2)
+                    if (success)
                     {
                         Debug.Log("Saved");
                     }
                     else
                     {
-                        Debug.Log("Failed: " + error2);
+                        Debug.Log("Failed: " + error);
                     }
                 });
             }
@@ -130,29 +130,29 @@ public class Connect_Lobby : Photon.MonoBehaviour
 
     }
 
-    public void setServer(Dropdown arg0)
+    public void setServer(Dropdown dropdown)
     {
-        if (arg0.value == 0)
+        if (dropdown.value == 0)
         {
             PlayerPrefs.SetString("server", "eu");
             Debug.Log("Re EU");
         }
-        else if (arg0.value == 1)
+        else if (dropdown.value == 1)
         {
             PlayerPrefs.SetString("server", "us");
             Debug.Log("Re US");
         }
-        else if (arg0.value == 2)
+        else if (dropdown.value == 2)
         {
             PlayerPrefs.SetString("server", "asie");
             Debug.Log("Re ASIE");
         }
-        else if (arg0.value == 3)
+        else if (dropdown.value == 3)
         {
             PlayerPrefs.SetString("server", "jp");
             Debug.Log("Re Jp");
         }
-        else if (arg0.value == 4)
+        else if (dropdown.value == 4)
         {
             PlayerPrefs.SetString("server", "russia");
             Debug.Log("Re russia");
@@ -214,32 +214,32 @@ public class Connect_Lobby : Photon.MonoBehaviour
         {
             temp.transform.GetChild(1).GetComponent<Text>().text = string.Empty;
         }
-        int varidd = idd;
-        temp.GetComponent<Button>().onClick.AddListener(() => BuyHero(varidd));
+        int index = idd;
+        temp.GetComponent<Button>().onClick.AddListener(() => BuyHero(index));
 
     }
-    public void BuyHero(int arg0)
+    public void BuyHero(int idd)
     {
-        if (PlayerPrefs.GetInt("hero" + arg0) == 0)
+        if (PlayerPrefs.GetInt("hero" + idd) == 0)
         {
-            if (PlayerPrefs.GetInt("gold") >= Scr_GameData.In.hero_data[arg0].gold)
+            if (PlayerPrefs.GetInt("gold") >= Scr_GameData.In.hero_data[idd].gold)
             {
-                PlayerPrefs.SetInt("hero" + arg0, 1);
-                PlayerPrefs.SetInt("gold", PlayerPrefs.GetInt("gold") - Scr_GameData.In.hero_data[arg0].gold);
+                PlayerPrefs.SetInt("hero" + idd, 1);
+                PlayerPrefs.SetInt("gold", PlayerPrefs.GetInt("gold") - Scr_GameData.In.hero_data[idd].gold);
                 if (CombuManager.isInitialized)
                 {                   
-                    CombuManager.localUser.appCustomData["hero" + arg0] = 1;
+                    CombuManager.localUser.appCustomData["hero" + idd] = 1;
                     CombuManager.localUser.appCustomData["gold"] =PlayerPrefs.GetInt("gold");
-                    CombuManager.localUser.Update(delegate (bool success2, string error2)
+                    CombuManager.localUser.Update(delegate (bool success, string error)
                     {
-                        if (success2)
+                        if (success)
                         {
                             Debug.Log("Saved");
                         
                         }
                         else
                         {
-                            Debug.Log("Failed: " + error2);
+                            Debug.Log("Failed: " + error);
                         }
                     });
                 }

@@ -135,16 +135,16 @@ public class Control_Game : MonoBehaviour {
         else if (status == "ทอยแล้ว" && GameObject.FindGameObjectsWithTag("Dice").Length == 3)
         {
 
-            bool b = true;
+            bool allStopped = true;
             for (int i = 0; i < GameObject.FindGameObjectsWithTag("Dice").Length; i++)
             {
                 if (GameObject.FindGameObjectsWithTag("Dice")[i].GetComponent<Scr_Dice>().stop_dice != true)
                 {
-                    b = false;
+                    allStopped = false;
                     break;
                 }
             }
-            if (b == true)
+            if (allStopped)
             {
                 dice1 = GameObject.FindGameObjectsWithTag("Dice")[0].GetComponent<Scr_Dice>().point;
                 dice2 = GameObject.FindGameObjectsWithTag("Dice")[1].GetComponent<Scr_Dice>().point;

@@ -50,10 +50,10 @@ public class Control_Map : Photon.MonoBehaviour
             Instantiate(Resources.Load("Box"), new Vector3(Random.Range(-100, 100), Random.Range(-100, 100), 0), Quaternion.identity);
         }
 
-        Invoke("setsendSata", 1);
+        Invoke("resumeMessageQueue", 1);
     }
 
-    void setsendSata()
+    void resumeMessageQueue()
     {
         PhotonNetwork.isMessageQueueRunning = true;
     }

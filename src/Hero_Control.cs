@@ -11,7 +11,7 @@ public class Hero_Control : Photon.MonoBehaviour
     public GameObject objAmm;
     public Transform[] MakeGun;
 
-    int int_mGun = 0;
+    int gun_index = 0;
     float time;
 
 
@@ -100,7 +100,7 @@ public class Hero_Control : Photon.MonoBehaviour
             gameObject.layer = LayerMask.NameToLayer("Hero");
         }
 
-        int_mGun = 0;
+        gun_index = 0;
         time = Time.time;
     }
 
@@ -133,14 +133,14 @@ public class Hero_Control : Photon.MonoBehaviour
                 if (player.GetComponent<Player_Control>().anim.GetBool("a_Atk") && Time.time > time)
                 {
                     time = Time.time + (hero_delay + Random.RandomRange(0.1f, 0.5f));
-                    GameObject tempAm = Instantiate(objAmm, MakeGun[int_mGun].position, gun.transform.rotation);
+                    GameObject tempAm = Instantiate(objAmm, MakeGun[gun_index].position, gun.transform.rotation);
                     tempAm.GetComponent<Rigidbody2D>().velocity = tempAm.transform.right * tempAm.GetComponent<ScrAmm>().speed;
                     tempAm.GetComponent<ScrAmm>().player_ref = player.gameObject;
                     Destroy(tempAm, 1);
-                    int_mGun++;
-                    if (int_mGun == MakeGun.Length)
+                    gun_index++;
+                    if (gun_index == MakeGun.Length)
                     {
-                        int_mGun = 0;
+                        gun_index = 0;
                     }
 
                 }
@@ -157,14 +157,14 @@ public class Hero_Control : Photon.MonoBehaviour
                 if (player.GetComponent<AI_Control>().anim.GetBool("a_Atk") && Time.time > time)
                 {
                     time = Time.time + (hero_delay + Random.RandomRange(0.1f, 0.5f));
-                    GameObject tempAm = Instantiate(objAmm, MakeGun[int_mGun].position, gun.transform.rotation);
+                    GameObject tempAm = Instantiate(objAmm, MakeGun[gun_index].position, gun.transform.rotation);
                     tempAm.GetComponent<Rigidbody2D>().velocity = tempAm.transform.right * tempAm.GetComponent<ScrAmm>().speed;
                     tempAm.GetComponent<ScrAmm>().player_ref = player.gameObject;
                     Destroy(tempAm, 1);
-                    int_mGun++;
-                    if (int_mGun == MakeGun.Length)
+                    gun_index++;
+                    if (gun_index == MakeGun.Length)
                     {
-                        int_mGun = 0;
+                        gun_index = 0;
                     }
 
                 }

@@ -24,55 +24,55 @@ public class Player_Control : Photon.MonoBehaviour
 
     bool flipX;
 
-    IEnumerator KickPlayer(PhotonPlayer playerkicj)
+    IEnumerator KickPlayer(PhotonPlayer player)
     {
         yield return new WaitForSeconds(20);//20วิ
 
-        if (playerkicj != null && PhotonNetwork.isMasterClient)
+        if (player != null && PhotonNetwork.isMasterClient)
         {
-            GameObject[] player_can = GameObject.FindGameObjectsWithTag("Player");
+            GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
 
-            bool bc_kp = false;
-            for (int i = 0; i < player_can.Length; i++)
+            bool found = false;
+            for (int i = 0; i < players.Length; i++)
             {
-                if (player_can[i].GetComponent<Player_Control>() != null)
+                if (players[i].GetComponent<Player_Control>() != null)
                 {
-                    if (player_can[i].GetComponent<Player_Control>().player_name == playerkicj.NickName.ToString())
+                    if (players[i].GetComponent<Player_Control>().player_name == player.NickName.ToString())
                     {
-                        bc_kp = true;
+                        found = true;
                         break;
                     }
                 }
             }
 
-            if (!bc_kp)
+            if (!found)
             {
-                Debug.Log("Kick" + playerkicj.NickName);
-                PhotonNetwork.CloseConnection(playerkicj);
+                Debug.Log("Kick" + player.NickName);
+                PhotonNetwork.CloseConnection(player);
             }
         }
     }
 
     private void setMaster()
     { if (photonView.isMine) { Debug.Log("mas");
-        bool wewe = false;
-        GameObject[] player_can = GameObject.FindGameObjectsWithTag("Player");
+        bool found = false;
+        GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
         foreach (var player in PhotonNetwork.playerList)
         {
-            wewe = false;
-            for (int i = 0; i < player_can.Length; i++)
+            found = false;
+            for (int i = 0; i < players.Length; i++)
             {
-                if (player_can[i].GetComponent<Player_Control>() != null)
+                if (players[i].GetComponent<Player_Control>() != null)
                 {
-                    if (player_can[i].GetComponent<Player_Control>().player_name == player.NickName.ToString())
+                    if (players[i].GetComponent<Player_Control>().player_name == player.NickName.ToString())
                     {
-                        Debug.Log("OK" + player_can[i].GetComponent<Player_Control>().player_name);
-                        wewe = true;
+                        Debug.Log("OK" + players[i].GetComponent<Player_Control>().player_name);
+                        found = true;
                         break;
                     }
                 }
             }
-            if (!wewe)
+            if (!found)
             {
                 Debug.Log("SenK" + player.NickName);
                 StartCoroutine(KickPlayer(player));
@@ -96,7 +96,7 @@ public class Player_Control : Photon.MonoBehaviour
         InvokeRepeating("ShowHero", 1, 1);
         cam = Camera.main.transform;
         vector3_Cicle = new Vector3[50];
-        setCicle();
+        setCircle();
 
         if (photonView.isMine)
         {
@@ -129,7 +129,7 @@ public class Player_Control : Photon.MonoBehaviour
 
 
 
-    void setCicle()
+    void setCircle()
     {
         float angle = 0;
         int lev = 1;
@@ -273,7 +273,7 @@ public class Player_Control : Photon.MonoBehaviour
                     PhotonNetwork.DestroyPlayerObjects(photonView.owner);
                     PhotonNetwork.Destroy(gameObject);
                     UI_Hero.In.panel_end.gameObject.active = true;
-                    ConnectAndJoinRandom.In.Invoke("exitgmae", 45);
+                    ConnectAndJoinRandom.In.Invoke("exitGame", 45);
                 }
             }
 

@@ -4,7 +4,7 @@ public class ProjectileData {
   public Vector3 pos;
   public Quaternion rot;
   public Vector3 scale;
-  public float experation;
+  public float expiration;
   public int team;
   public float damage;
   public float damageScale;

@@ -3,15 +3,15 @@ using UnityEngine;
 public class Scr_Dice : MonoBehaviour {
 
     public Rigidbody rb;
-    Vector3 tmp_position;
-    Quaternion tmp_rotation;
+    Vector3 start_position;
+    Quaternion start_rotation;
     public int point;
     public bool stop_dice;
     // Use this for initialization
     void Start () {
         rb = GetComponent<Rigidbody>();
-        tmp_position = transform.position;
-        tmp_rotation = transform.rotation;
+        start_position = transform.position;
+        start_rotation = transform.rotation;
         stop_dice = false;
         Invoke("stop_set", 5f);
 	}
@@ -53,8 +53,8 @@ public class Scr_Dice : MonoBehaviour {
 
     public void set_Begin()
     {
-        transform.position = tmp_position;
-        transform.rotation = tmp_rotation;
+        transform.position = start_position;
+        transform.rotation = start_rotation;
     }
 
     public void Shack()

@@ -23,22 +23,22 @@ public class Table : MonoBehaviour
                 foreach (var player in PhotonNetwork.playerList)
                 {
                     int score = player.GetScore();
-                    string Mast = player.IsMasterClient ? "♔" : "";
-                    string They = player.IsLocal ? "⭐" : "";
-                    string name = string.Format("{0} {1}", Mast, They + player.NickName.ToString());
+                    string master = player.IsMasterClient ? "♔" : "";
+                    string local = player.IsLocal ? "⭐" : "";
+                    string name = string.Format("{0} {1}", master, local + player.NickName.ToString());
 
 
                     list_score_room.Add(new Table_score() { info_player = name, score = score });
 
                 }
 
-                GameObject[] player_can = GameObject.FindGameObjectsWithTag("Player");
-                for (int i = 0; i < player_can.Length; i++)
+                GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+                for (int i = 0; i < players.Length; i++)
                 {
-                    if (player_can[i].GetComponent<AI_Control>() != null)
+                    if (players[i].GetComponent<AI_Control>() != null)
                     {
-                        int score = player_can[i].transform.GetComponent<AI_Control>().player_score;
-                        string name = player_can[i].transform.GetComponent<AI_Control>().player_name;
+                        int score = players[i].transform.GetComponent<AI_Control>().player_score;
+                        string name = players[i].transform.GetComponent<AI_Control>().player_name;
                         list_score_room.Add(new Table_score() { info_player = name, score = score });
                     }
                 }
