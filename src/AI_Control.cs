@@ -86,14 +86,12 @@ public class AI_Control : Photon.MonoBehaviour
                     if (player_box >= Scr_GameData.In.hero_data[rn].box)
                     {
                         player_box = player_box - Scr_GameData.In.hero_data[rn].box;
-                            GameObject objHero;
-
                             object[] instantiationData = new object[] { photonView.viewID };
 
 
-                            objHero = PhotonNetwork.Instantiate("Hero/" + Scr_GameData.In.hero_data[rn].objHero.name, Vector3.zero, Quaternion.identity, 0, instantiationData);
+                            GameObject objHero = PhotonNetwork.Instantiate("Hero/" + Scr_GameData.In.hero_data[rn].objHero.name, Vector3.zero, Quaternion.identity, 0, instantiationData);
 
-                            objHero.transform.SetParent(hero.transform, false);
+                            objHero.transform.SetParent(hero, false);
 
                     }
                 }
@@ -101,19 +99,17 @@ public class AI_Control : Photon.MonoBehaviour
                 {
                     // Each row lists hero_data indices; column 0..6 is picked at random, so values
                     // repeated in a row are picked more often.
-                    int rn = ranHero[step_random, Random.RandomRange(0, 7)];
+                    int rn = ranHero[step_random, Random.RandomRange(0, ranHero.GetLength(1))];
 
                     if (player_box >= Scr_GameData.In.hero_data[rn].box)
                     {
                         player_box = player_box - Scr_GameData.In.hero_data[rn].box;
-                        GameObject objHero;
-
                         object[] instantiationData = new object[] { photonView.viewID };
 
 
-                        objHero = PhotonNetwork.Instantiate("Hero/" + Scr_GameData.In.hero_data[rn].objHero.name, Vector3.zero, Quaternion.identity, 0, instantiationData);
+                        GameObject objHero = PhotonNetwork.Instantiate("Hero/" + Scr_GameData.In.hero_data[rn].objHero.name, Vector3.zero, Quaternion.identity, 0, instantiationData);
 
-                        objHero.transform.SetParent(hero.transform, false);
+                        objHero.transform.SetParent(hero, false);
 
 
                     }
@@ -229,7 +225,7 @@ public class AI_Control : Photon.MonoBehaviour
         {
             // Each child hero i moves to formation slot i, so hero order sets where each one
             // stands.
-            hero.GetChild(i).transform.localPosition = Vector3.MoveTowards(hero.GetChild(i).transform.localPosition, new Vector3(vector3_Cicle[i].x, vector3_Cicle[i].y, 0), 10 * Time.deltaTime);
+            hero.GetChild(i).localPosition = Vector3.MoveTowards(hero.GetChild(i).localPosition, new Vector3(vector3_Cicle[i].x, vector3_Cicle[i].y, 0), 10 * Time.deltaTime);
             hero.GetChild(i).GetComponentInChildren<SpriteRenderer>().flipX = flipX;
         }
     }
@@ -260,8 +256,7 @@ public class AI_Control : Photon.MonoBehaviour
     float XLookRotation2D(Vector3 targetTransform, Vector3 targetHero)
     {
         Vector3 difference = targetTransform - targetHero;
-        float rotationZ = (Mathf.Atan2(difference.y, difference.x) * Mathf.Rad2Deg);
-        return rotationZ;
+        return Mathf.Atan2(difference.y, difference.x) * Mathf.Rad2Deg;
     }
 
     /// <summary>
@@ -275,7 +270,7 @@ public class AI_Control : Photon.MonoBehaviour
         int round = 1;
         int no = 0;
 
-        for (int i = 0; i < 50; i++)
+        for (int i = 0; i < vector3_Cicle.Length; i++)
         {
             if (no % (round * 4) == 0 && no != 0)
             {
@@ -288,11 +283,8 @@ public class AI_Control : Photon.MonoBehaviour
                 }
             }
 
-            float x;
-            float y;
-
-            x = Mathf.Sin((Mathf.Deg2Rad * ang)) * (1 + round * 3);
-            y = Mathf.Cos((Mathf.Deg2Rad * ang)) * (1 + round * 3);
+            float x = Mathf.Sin(Mathf.Deg2Rad * ang) * (1 + round * 3);
+            float y = Mathf.Cos(Mathf.Deg2Rad * ang) * (1 + round * 3);
 
             vector3_Cicle[i] = new Vector3(x, y, 0);
             ang += 360f / (4 * round);

@@ -214,8 +214,7 @@ public class Connect_Lobby : Photon.MonoBehaviour
         {
             temp.transform.GetChild(1).GetComponent<Text>().text = string.Empty;
         }
-        int index = idd;
-        temp.GetComponent<Button>().onClick.AddListener(() => BuyHero(index));
+        temp.GetComponent<Button>().onClick.AddListener(() => BuyHero(idd));
 
     }
     public void BuyHero(int idd)

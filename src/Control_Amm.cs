@@ -23,7 +23,7 @@ public class Control_Amm : MonoBehaviour
             rayHitBuffer[0].transform != item.transform)
             {
                 item.GetComponent<ScrAmm>().Effect();
-                Destroy(item.gameObject);
+                Destroy(item);
             }
         }
 

@@ -75,7 +75,7 @@ public class Control_Game : MonoBehaviour {
                 // list keeps the same length during the loop.
                 for (int i = 0; i < GameObject.FindGameObjectsWithTag("Dice").Length; i++)
                 {
-                    Destroy(GameObject.FindGameObjectsWithTag("Dice")[i].gameObject);
+                    Destroy(GameObject.FindGameObjectsWithTag("Dice")[i]);
                 }
 
 
@@ -138,7 +138,7 @@ public class Control_Game : MonoBehaviour {
             bool allStopped = true;
             for (int i = 0; i < GameObject.FindGameObjectsWithTag("Dice").Length; i++)
             {
-                if (GameObject.FindGameObjectsWithTag("Dice")[i].GetComponent<Scr_Dice>().stop_dice != true)
+                if (!GameObject.FindGameObjectsWithTag("Dice")[i].GetComponent<Scr_Dice>().stop_dice)
                 {
                     allStopped = false;
                     break;

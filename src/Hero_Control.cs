@@ -43,7 +43,7 @@ public class Hero_Control : Photon.MonoBehaviour
     {
         if (MakeGun.Length > 0)
         {
-            gun = MakeGun[0].transform.parent.transform;
+            gun = MakeGun[0].parent;
         }
         object[] instantiatedObjectData = photonView.instantiationData;
         if (PhotonView.Find((int)instantiatedObjectData[0]) != null)
@@ -53,7 +53,7 @@ public class Hero_Control : Photon.MonoBehaviour
             if (player.GetComponent<Player_Control>() != null)
             {
                 ai = false;
-                transform.SetParent(player.GetComponent<Player_Control>().hero.transform, false);
+                transform.SetParent(player.GetComponent<Player_Control>().hero, false);
                 transform.localPosition = Vector3.zero;
                 transform.SetAsLastSibling();
                 for (int i = 0; i < player.GetComponent<Player_Control>().hero.childCount; i++)
@@ -68,7 +68,7 @@ public class Hero_Control : Photon.MonoBehaviour
             else
             {
                 ai = true;
-                transform.SetParent(player.GetComponent<AI_Control>().hero.transform, false);
+                transform.SetParent(player.GetComponent<AI_Control>().hero, false);
                 transform.localPosition = Vector3.zero;
                 transform.SetAsLastSibling();
                 for (int i = 0; i < player.GetComponent<AI_Control>().hero.childCount; i++)
@@ -126,16 +126,16 @@ public class Hero_Control : Photon.MonoBehaviour
         {
             if (gun != null && player != null)
             {
-                gun.transform.rotation = Quaternion.Lerp(gun.transform.rotation, Quaternion.Euler(new Vector3(0, 0, player.GetComponent<Player_Control>().angel_move)), 7 * Time.deltaTime);
+                gun.rotation = Quaternion.Lerp(gun.rotation, Quaternion.Euler(new Vector3(0, 0, player.GetComponent<Player_Control>().angel_move)), 7 * Time.deltaTime);
             }
             if (hero_type == Scr_Type.heroType.gun && player != null)
             {
                 if (player.GetComponent<Player_Control>().anim.GetBool("a_Atk") && Time.time > time)
                 {
                     time = Time.time + (hero_delay + Random.RandomRange(0.1f, 0.5f));
-                    GameObject tempAm = Instantiate(objAmm, MakeGun[gun_index].position, gun.transform.rotation);
+                    GameObject tempAm = Instantiate(objAmm, MakeGun[gun_index].position, gun.rotation);
                     tempAm.GetComponent<Rigidbody2D>().velocity = tempAm.transform.right * tempAm.GetComponent<ScrAmm>().speed;
-                    tempAm.GetComponent<ScrAmm>().player_ref = player.gameObject;
+                    tempAm.GetComponent<ScrAmm>().player_ref = player;
                     Destroy(tempAm, 1);
                     gun_index++;
                     if (gun_index == MakeGun.Length)
@@ -150,16 +150,16 @@ public class Hero_Control : Photon.MonoBehaviour
         {
             if (gun != null && player != null)
             {
-                gun.transform.rotation = Quaternion.Lerp(gun.transform.rotation, Quaternion.Euler(new Vector3(0, 0, player.GetComponent<AI_Control>().angel_move)), 7 * Time.deltaTime);
+                gun.rotation = Quaternion.Lerp(gun.rotation, Quaternion.Euler(new Vector3(0, 0, player.GetComponent<AI_Control>().angel_move)), 7 * Time.deltaTime);
             }
             if (hero_type == Scr_Type.heroType.gun && player != null)
             {
                 if (player.GetComponent<AI_Control>().anim.GetBool("a_Atk") && Time.time > time)
                 {
                     time = Time.time + (hero_delay + Random.RandomRange(0.1f, 0.5f));
-                    GameObject tempAm = Instantiate(objAmm, MakeGun[gun_index].position, gun.transform.rotation);
+                    GameObject tempAm = Instantiate(objAmm, MakeGun[gun_index].position, gun.rotation);
                     tempAm.GetComponent<Rigidbody2D>().velocity = tempAm.transform.right * tempAm.GetComponent<ScrAmm>().speed;
-                    tempAm.GetComponent<ScrAmm>().player_ref = player.gameObject;
+                    tempAm.GetComponent<ScrAmm>().player_ref = player;
                     Destroy(tempAm, 1);
                     gun_index++;
                     if (gun_index == MakeGun.Length)
@@ -190,7 +190,7 @@ public class Hero_Control : Photon.MonoBehaviour
         if (!ai)
         {
 
-            if (collision.transform.tag == "Amm" && collision.GetComponent<ScrAmm>().player_ref != null && player.gameObject != collision.GetComponent<ScrAmm>().player_ref)
+            if (collision.transform.tag == "Amm" && collision.GetComponent<ScrAmm>().player_ref != null && player != collision.GetComponent<ScrAmm>().player_ref)
             {
                     if (PlayerPrefs.GetInt("effect") == 0)
                     {
@@ -218,7 +218,7 @@ public class Hero_Control : Photon.MonoBehaviour
         }
         else
         {
-            if (collision.transform.tag == "Amm" && collision.GetComponent<ScrAmm>().player_ref != null && player.gameObject != collision.GetComponent<ScrAmm>().player_ref)
+            if (collision.transform.tag == "Amm" && collision.GetComponent<ScrAmm>().player_ref != null && player != collision.GetComponent<ScrAmm>().player_ref)
             {
 
                 {

@@ -37,7 +37,7 @@ public class Player_Control : Photon.MonoBehaviour
             {
                 if (players[i].GetComponent<Player_Control>() != null)
                 {
-                    if (players[i].GetComponent<Player_Control>().player_name == player.NickName.ToString())
+                    if (players[i].GetComponent<Player_Control>().player_name == player.NickName)
                     {
                         found = true;
                         break;
@@ -64,7 +64,7 @@ public class Player_Control : Photon.MonoBehaviour
             {
                 if (players[i].GetComponent<Player_Control>() != null)
                 {
-                    if (players[i].GetComponent<Player_Control>().player_name == player.NickName.ToString())
+                    if (players[i].GetComponent<Player_Control>().player_name == player.NickName)
                     {
                         Debug.Log("OK" + players[i].GetComponent<Player_Control>().player_name);
                         found = true;
@@ -134,7 +134,7 @@ public class Player_Control : Photon.MonoBehaviour
         float angle = 0;
         int lev = 1;
         int i = 0;
-        for (int m = 0; m < 50; m++)
+        for (int m = 0; m < vector3_Cicle.Length; m++)
         {
             if (i % (lev * 4) == 0 && i != 0)
             {//3,7,11,15
@@ -159,7 +159,7 @@ public class Player_Control : Photon.MonoBehaviour
     void LateUpdate()
     {
         hero.rotation = Quaternion.Euler(0, 0, 0);
-        canvac.transform.rotation = Quaternion.identity;
+        canvac.rotation = Quaternion.identity;
     }
 
     [PunRPC]
@@ -199,7 +199,7 @@ public class Player_Control : Photon.MonoBehaviour
 
         for (int i = 0; i < hero.childCount; i++)
         {
-            hero.GetChild(i).transform.localPosition = Vector3.MoveTowards(hero.GetChild(i).transform.localPosition, new Vector3(vector3_Cicle[i].x, vector3_Cicle[i].y, 0), 10 * Time.deltaTime);
+            hero.GetChild(i).localPosition = Vector3.MoveTowards(hero.GetChild(i).localPosition, new Vector3(vector3_Cicle[i].x, vector3_Cicle[i].y, 0), 10 * Time.deltaTime);
 
             hero.GetChild(i).GetComponentInChildren<SpriteRenderer>().flipX = flipX;
         }
@@ -239,8 +239,7 @@ public class Player_Control : Photon.MonoBehaviour
         }
         if (UltimateJoystick.GetJoystickState("Atk"))
         {
-            Vector2 dir_int;
-            dir_int = new Vector2(UltimateJoystick.GetHorizontalAxis("Atk"), UltimateJoystick.GetVerticalAxis("Atk"));
+            Vector2 dir_int = new Vector2(UltimateJoystick.GetHorizontalAxis("Atk"), UltimateJoystick.GetVerticalAxis("Atk"));
             angel_move = Mathf.Atan2(dir_int.y, dir_int.x) * Mathf.Rad2Deg + transform.position.z ;
 
         }

@@ -25,7 +25,7 @@ public class Table : MonoBehaviour
                     int score = player.GetScore();
                     string master = player.IsMasterClient ? "♔" : "";
                     string local = player.IsLocal ? "⭐" : "";
-                    string name = string.Format("{0} {1}", master, local + player.NickName.ToString());
+                    string name = string.Format("{0} {1}", master, local + player.NickName);
 
 
                     list_score_room.Add(new Table_score() { info_player = name, score = score });
@@ -48,7 +48,6 @@ public class Table : MonoBehaviour
                 var sortedList = list_score_room.OrderByDescending(s => s.score);
 
                 int ln = 0;
-                ln = 0;
                 for (; ln < sortedList.Count(); ln++)
                 {
                     if (ln == top)
@@ -59,7 +58,6 @@ public class Table : MonoBehaviour
                 }
                 for (; ln < info_player_obj.Length; ln++)
                 {
-                    info_player_obj[ln].GetComponent<Text>().text = string.Empty;
                     info_player_obj[ln].GetComponent<Text>().text = string.Empty;
                 }
             }

@@ -8,10 +8,10 @@ public class scr_audioMute : MonoBehaviour {
 	void Start () {
 		if (PlayerPrefs.GetInt ("audio") == 0) {
 			btnMute.active = false;
-			AudioListener.volume = (1);
+			AudioListener.volume = 1;
 		} else {
 			btnMute.active = true;
-			AudioListener.volume = (0);
+			AudioListener.volume = 0;
 		}
 	}
 	
@@ -27,7 +27,7 @@ public class scr_audioMute : MonoBehaviour {
 		else
 		{
 			btnMute.active = false;
-			AudioListener.volume = (1);
+			AudioListener.volume = 1;
             PlayerPrefs.SetInt("audio", 0);
 		}
 	}
