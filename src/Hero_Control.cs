@@ -190,7 +190,7 @@ public class Hero_Control : Photon.MonoBehaviour
         if (!ai)
         {
 
-            if (collision.transform.tag == "Amm" && collision.GetComponent<ScrAmm>().player_ref != null && player != collision.GetComponent<ScrAmm>().player_ref)
+            if (collision.transform.tag == "Amm" && collision.GetComponent<ScrAmm>().player_ref != null && player.gameObject != collision.GetComponent<ScrAmm>().player_ref)
             {
                     if (PlayerPrefs.GetInt("effect") == 0)
                     {
@@ -218,7 +218,7 @@ public class Hero_Control : Photon.MonoBehaviour
         }
         else
         {
-            if (collision.transform.tag == "Amm" && collision.GetComponent<ScrAmm>().player_ref != null && player != collision.GetComponent<ScrAmm>().player_ref)
+            if (collision.transform.tag == "Amm" && collision.GetComponent<ScrAmm>().player_ref != null && player.gameObject != collision.GetComponent<ScrAmm>().player_ref)
             {
 
                 {

@@ -26,7 +26,7 @@ public class ScrAmm : MonoBehaviour
         if (collision.transform.tag == "Amm")
         {
             // Shots fired by the same player_ref pass through each other.
-            if (player_ref != collision.GetComponent<ScrAmm>().player_ref)
+            if (this.player_ref.gameObject != collision.GetComponent<ScrAmm>().player_ref)
             {
                 hp -= collision.transform.GetComponent<ScrAmm>().atk;
                 // Strictly below zero: a shot left at exactly 0 hp survives.
